@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 
-using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;    // To check pointer over the GUI 
 

@@ -2,9 +2,6 @@ namespace GooglePlayGames
 {
     using System;
     using GooglePlayGames.BasicApi;
-    using GooglePlayGames.BasicApi.Events;
-    using GooglePlayGames.BasicApi.Multiplayer;
-    using GooglePlayGames.OurUtils;
     using GooglePlayGames.Native;
     using GooglePlayGames.Native.PInvoke;
     using UnityEngine;

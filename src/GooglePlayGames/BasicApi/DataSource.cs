@@ -1,8 +1,5 @@
 namespace GooglePlayGames.BasicApi
 {
-    using GooglePlayGames.BasicApi.Multiplayer;
-    using GooglePlayGames.BasicApi.SavedGame;
-    using GooglePlayGames.BasicApi.Nearby;
     using GooglePlayGames;
     using UnityEngine;
 
