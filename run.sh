@@ -4,8 +4,8 @@
 set -e
 cd "$(dirname "$0")"
 PORT=${PORT:-8765}
-dotnet build example/Example.csproj -nologo -v q -clp:ErrorsOnly >&2
-dotnet build stubs/Server/Server.csproj -nologo -v q -clp:ErrorsOnly >&2
+dotnet build example/Example.csproj -nologo -v q -clp:NoSummary >&2
+dotnet build stubs/Server/Server.csproj -nologo -v q -clp:NoSummary >&2
 dotnet stubs/Server/bin/Debug/net10.0/Server.dll "$PORT" &
 server=$!
 trap 'kill $server' EXIT

@@ -190,7 +190,7 @@ public class GameStateManager : SingleTon<GameStateManager>
 
                     MessageBox.ShowResultPopup(GameLevel, GameScore, GameRank);
 
-                    gameLevel = startGameLevel;
+                    GameLevel = startGameLevel;
                     break;
                 }
         }

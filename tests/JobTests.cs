@@ -131,6 +131,7 @@ public class JobTests : Play
         Assert.False(MessageBox.IsEnable);
         Assert.Equal(GameStateManager.G_State.CreateTarget, State);
         Assert.Equal(1, Of<BallManager>().ReadyBalls.childCount);
+        Assert.Contains("Text_Level: 1\n", Commands.Show());
     }
 
     [Fact]

@@ -50,11 +50,12 @@ public class RuleTests : Play
         return brick.GetComponent<Brick>();
     }
 
-    static void ShootBallAt(Vector2 from)
+    static Ball ShootBallAt(Vector2 from, float force = 7)
     {
         GameObject ball = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Ball"));
         ball.transform.position = from;
-        ball.GetComponent<Ball>().Shot(new Vector2(0, 7));
+        ball.GetComponent<Ball>().Shot(new Vector2(0, force));
+        return ball.GetComponent<Ball>();
     }
 
     static string[] Digits(Brick brick)
@@ -85,6 +86,17 @@ public class RuleTests : Play
         string played = Printed();
         Assert.Equal(2, played.Split("[audio] ball").Length - 1);
         Assert.Contains("[audio] block", played);
+    }
+
+    [Fact]
+    public void FirstBallDownFixesTheGatheringPoint()
+    {
+        Ball.resetFirstDrop();
+        Ball first = ShootBallAt(new Vector2(-200, -400), -7);
+        Ball second = ShootBallAt(new Vector2(200, 0), -7);
+        Player.Wait(1.5f);
+        Assert.Equal(new Vector3(-200, GD.CoordinateToPositionY(14), 0), first.transform.position);
+        Assert.Equal(first.transform.position, second.transform.position);
     }
 
     [Fact]
