@@ -4,8 +4,9 @@
 set -e
 cd "$(dirname "$0")"
 PORT=${PORT:-8765}
-dotnet build example/Example.csproj -nologo -v q -clp:NoSummary >&2
-dotnet build stubs/Server/Server.csproj -nologo -v q -clp:NoSummary >&2
+for project in example/Example.csproj stubs/Server/Server.csproj; do
+    built=$(dotnet build "$project" -nologo -v q 2>&1) || { echo "$built" >&2; exit 1; }
+done
 dotnet stubs/Server/bin/Debug/net10.0/Server.dll "$PORT" &
 server=$!
 trap 'kill $server' EXIT
