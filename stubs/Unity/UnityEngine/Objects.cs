@@ -17,7 +17,6 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) { return Alive(a) ? ReferenceEquals(a, b) : !Alive(b); }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return Alive(o); }
-        public override string ToString() { return name; }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)(Object)Player.Clone((GameObject)(Object)original); }
         public static void Destroy(Object obj) { Player.Destroy(obj); }
