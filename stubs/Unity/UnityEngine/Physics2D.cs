@@ -159,7 +159,8 @@ namespace UnityEngine
         {
             float dt = Time.fixedDeltaTime;
             List<Collider2D> all = Colliders();
-            List<Collider2D> solid = all.FindAll(c => !c.isTrigger && Dynamic(c) == null);
+            List<Collider2D> fixedColliders = all.FindAll(c => Dynamic(c) == null);
+            List<Collider2D> solid = fixedColliders.FindAll(c => !c.isTrigger);
             List<CircleCollider2D> circles = all.OfType<CircleCollider2D>().Where(c => Dynamic(c) != null).ToList();
             HashSet<(Collider2D, Collider2D)> touched = new HashSet<(Collider2D, Collider2D)>();
 
@@ -168,8 +169,8 @@ namespace UnityEngine
                 Rigidbody2D body = go.destroyed || !go.activeInHierarchy ? null : Dynamic(go.transform);
                 if (body == null) continue;
                 body.ApplyForces(dt);
-                CircleCollider2D circle = circles.Find(c => c.gameObject == go);
-                if (circle == null || circle.isTrigger) go.transform.position += (Vector3)(body.velocity * dt);
+                CircleCollider2D circle = go.GetComponent<CircleCollider2D>();
+                if (circle == null || !circle.enabled || circle.isTrigger) go.transform.position += (Vector3)(body.velocity * dt);
                 else Move(body, circle, solid, touched);
             }
 
@@ -179,7 +180,6 @@ namespace UnityEngine
                         if (s.gameObject != a.gameObject && Overlap(a, s, Skin)) touched.Add((a, s));
 
             HashSet<(Collider2D, Collider2D)> overlaps = new HashSet<(Collider2D, Collider2D)>();
-            List<Collider2D> fixedColliders = all.FindAll(c => Dynamic(c) == null);
             for (int i = 0; i < circles.Count; i++)
             {
                 CircleCollider2D a = circles[i];
