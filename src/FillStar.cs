@@ -31,7 +31,7 @@ public class FillStar : MonoBehaviour
             images[i].fillAmount = Mathf.Clamp((level / 20.0f) - (i * 1.0f), 0.0f, 1.0f);
         }
 
-        if (level % 20 == 0 && level <= 100)
+        if (level % 20 == 0 && level > 0 && level <= 100)
         {
             SoundManager.PlaySound(SoundManager.SOUND_TYPE.star);
           

@@ -14,12 +14,14 @@ public class MainUIManager : SingleTon<MainUIManager>
     }
 
     /// <summary>
-    /// int.Parse throws on empty or non-numeric input. Values above 999 are capped, so 1500 starts
-    /// level 999.
+    /// Empty, non-numeric or non-positive input starts level 1. Values above 999 are capped, so
+    /// 1500 starts level 999.
     /// </summary>
     public void OnClickGameStart()
     {
-        SingleTon<GameStateManager>.instance.GameLevel = Mathf.Min(int.Parse(input.text), 999);;
+        int level;
+        int.TryParse(input.text, out level);
+        SingleTon<GameStateManager>.instance.GameLevel = Mathf.Clamp(level, 1, 999);;
         canvas.enabled = false;
         BGMManager.instance.StopBGM();
         SingleTon<GameStateManager>.instance.SetState(GameStateManager.G_State.GameStart);

@@ -27,16 +27,19 @@ public class NetworkManager : SingleTon<NetworkManager>
 
         GD.Log("www text : " + www.text);
 
+        JsonData json = null;
         try
         {
-            JsonData json = JsonMapper.ToObject(www.text);
+            json = JsonMapper.ToObject(www.text);
             callback(json);
         }
         catch (Exception e)
         {
             GD.E_Log(e.ToString());
-            callback(null);
+            if (json == null)
+                callback(null);
         }
+        www.Dispose();
     }
 
     void AddField(WWWForm form, string fieldName, string value)

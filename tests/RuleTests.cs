@@ -29,12 +29,17 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void EmptyFieldKeepsTheMenuAndLevelIsCappedAt999()
+    public void LevelIsHeldBetween1And999()
     {
-        Run("type InputField_Level", "click Button_Start");
-        Assert.Contains("System.FormatException", Printed());
-        Assert.Contains("Canvas_Main", Commands.Show());
-        Assert.Equal(GameStateManager.G_State.MainMenu, State);
+        foreach (string text in new[] { "", "0" })
+        {
+            Run("type InputField_Level " + text, "click Button_Start");
+            WaitFor(() => State == GameStateManager.G_State.Idel);
+            Assert.DoesNotContain("Exception", Printed());
+            Assert.Contains("Text_Level: 1", Commands.Show());
+            Assert.Equal(1, Of<BallManager>().ReadyBalls.childCount);
+            Run("click Button_Pause", "click Button_Home");
+        }
 
         StartGame(1500);
         Assert.Contains("Text_Level: 999", Commands.Show());

@@ -13,7 +13,7 @@ namespace UnityEngine
         public void AddField(string fieldName, int value) { AddField(fieldName, value.ToString()); }
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         public readonly string text = "", error;
         readonly byte[] bytes = new byte[0];
@@ -48,6 +48,9 @@ namespace UnityEngine
                 return png ? new Texture2D(BigEndian(16), BigEndian(20)) : new Texture2D(8, 8);
             }
         }
+
+        /// <summary>The answer is read whole when the request is made, so nothing is left to release.</summary>
+        public void Dispose() { }
 
         int BigEndian(int at) { return bytes[at] << 24 | bytes[at + 1] << 16 | bytes[at + 2] << 8 | bytes[at + 3]; }
     }
