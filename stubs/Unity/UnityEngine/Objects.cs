@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -23,14 +24,7 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object obj) { ((GameObject)obj).dontDestroy = true; }
 
         /// <summary>Active scene objects only, never prefabs.</summary>
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Player.objects)
-                if (!go.destroyed && go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is T t) return t;
-            return null;
-        }
+        public static T FindObjectOfType<T>() where T : Object { return Player.Active<T>().FirstOrDefault(); }
     }
 
     public sealed class GameObject : Object

@@ -121,15 +121,7 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
         static HashSet<(Collider2D, Collider2D)> triggers = new HashSet<(Collider2D, Collider2D)>();
 
-        static List<Collider2D> Colliders()
-        {
-            List<Collider2D> list = new List<Collider2D>();
-            foreach (GameObject go in Player.objects)
-                if (!go.destroyed && go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is Collider2D col && col.enabled) list.Add(col);
-            return list;
-        }
+        static List<Collider2D> Colliders() { return Player.Active<Collider2D>().Where(c => c.enabled).ToList(); }
 
         static Rigidbody2D Dynamic(Component c)
         {
@@ -146,7 +138,7 @@ namespace UnityEngine
         /// <summary>The front-most (smallest z) collider under the point.</summary>
         internal static Collider2D Pick(Vector2 point)
         {
-            return Colliders().Where(c => c.OverlapPoint(point)).OrderBy(c => c.transform.position.z).FirstOrDefault();
+            return OverlapPointAll(point).OrderBy(c => c.transform.position.z).FirstOrDefault();
         }
 
         static bool Overlap(CircleCollider2D a, Collider2D b, float extra)

@@ -38,15 +38,7 @@ namespace UnityEngine
     {
         public float orthographicSize = 5;
 
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject go in Player.objects)
-                    if (!go.destroyed && go.activeInHierarchy && go.tag == "MainCamera" && go.GetComponent<Camera>() != null) return go.GetComponent<Camera>();
-                return null;
-            }
-        }
+        public static Camera main { get { return Player.Active<Camera>().FirstOrDefault(c => c.tag == "MainCamera"); } }
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
