@@ -57,8 +57,7 @@ public class JobTests : Play
     {
         StartGame(1);
         Printed();
-        Brick target = Bricks().OrderBy(b => b.transform.position.y).First();
-        Shoot(target.transform.position.x, target.transform.position.y);
+        ShootLowestBrick();
         WaitFor(() => State == GameStateManager.G_State.Clean);
         string played = Printed();
         Assert.Contains("[audio] ball", played);
@@ -87,8 +86,7 @@ public class JobTests : Play
     {
         StartGame(1);
         Assert.Contains("Text_Rank: 0\n  Image_OffRank: image", Commands.Show());
-        Brick target = Bricks().OrderBy(b => b.transform.position.y).First();
-        Shoot(target.transform.position.x, target.transform.position.y);
+        ShootLowestBrick();
         WaitFor(() => State == GameStateManager.G_State.CreateTarget);
         string screen = Commands.Show();
         Assert.Matches(@"Text_Rank: [1-9]", screen);
@@ -102,8 +100,7 @@ public class JobTests : Play
     {
         StartGame(1);
         int before = PlayerPrefs.GetInt("TotalBrackBricks", 0);
-        Brick target = Bricks().OrderBy(b => b.transform.position.y).First();
-        Shoot(target.transform.position.x, target.transform.position.y);
+        ShootLowestBrick();
         WaitFor(() => State == GameStateManager.G_State.CreateTarget);
         Assert.True(PlayerPrefs.GetInt("TotalBrackBricks", 0) > before);
         Run("click Button_Pause", "click Button_Home");

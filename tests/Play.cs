@@ -83,6 +83,12 @@ public abstract class Play : IDisposable
         Run("press 540 300", "move " + at, "release " + at);
     }
 
+    protected static void ShootLowestBrick()
+    {
+        Brick target = Bricks().OrderBy(b => b.transform.position.y).First();
+        Shoot(target.transform.position.x, target.transform.position.y);
+    }
+
     /// <summary>Shoots straight up and waits for the next aim.</summary>
     protected static void Volley()
     {
