@@ -112,7 +112,7 @@ public class BallManager : SingleTon<BallManager>
     {
         for (int i = 0; i < gameLevel; i++)
         {
-            GameObject _ball = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Ball"));
+            GameObject _ball = Instantiate(Resources.Load<GameObject>("Prefabs/Ball"));
             _ball.transform.SetParent(ReadyBalls);
             BallCount++;
         }
@@ -153,7 +153,7 @@ public class BallManager : SingleTon<BallManager>
 
     internal void CreateBall()
     {
-        GameObject _newBall = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Ball"));
+        GameObject _newBall = Instantiate(Resources.Load<GameObject>("Prefabs/Ball"));
         GD.SetLocation(_newBall, 5, 14);
         _newBall.SetActive(true);
         _newBall.transform.SetParent(ReadyBalls);

@@ -202,7 +202,7 @@ public class GameStateManager : SingleTon<GameStateManager>
             return;
 
         if (json.IsArray)
-            json = JsonMapper.ToObject(((string)json[0].ToJson()));
+            json = JsonMapper.ToObject(json[0].ToJson());
 
         SingleTon<GameStateManager>.instance.GameRank = int.Parse(json["Rank"].ToString());
         string coupon = json["CouponOn"].ToString();

@@ -19,7 +19,7 @@ public abstract class SingleTon <T> : MonoBehaviour where T : MonoBehaviour
             {
                 try
                 {
-                    SingleTon<T>._instance = (T)FindObjectOfType<T>();
+                    SingleTon<T>._instance = FindObjectOfType<T>();
                 }
                 catch (Exception)
                 {
@@ -45,7 +45,7 @@ public abstract class SingleTon <T> : MonoBehaviour where T : MonoBehaviour
         {
             try
             {
-                SingleTon<T>._instance = (T)FindObjectOfType<T>();
+                SingleTon<T>._instance = FindObjectOfType<T>();
             }
             catch (Exception)
             {
