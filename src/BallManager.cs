@@ -67,9 +67,7 @@ public class BallManager : SingleTon<BallManager>
 
         SingleTon<GameStateManager>.instance.follow.transform.position = _startPos;
 
-        Vector3 _targetRot = new Vector3();
-
-        _targetRot = SingleTon<GameStateManager>.instance.follow.transform.eulerAngles;
+        Vector3 _targetRot = SingleTon<GameStateManager>.instance.follow.transform.eulerAngles;
 
         float angle = GetAngle(_startPos, _ended);
         // The aim is kept between 20° and 160°. Down-left drags (below -90°) snap to 160°, and the
@@ -93,7 +91,7 @@ public class BallManager : SingleTon<BallManager>
         }
         else
         {
-            addForceVector = _ended - new Vector2(_startPos.x, _startPos.y);
+            addForceVector = _ended - _startPos;
         }
         // Every volley uses force magnitude 7, whatever the drag length.
         addForceVector.Normalize();
@@ -128,7 +126,6 @@ public class BallManager : SingleTon<BallManager>
     /// </summary>
     public static float ContAngle(Vector3 v1, Vector3 v2)
     {
-        float angle = Vector3.Angle(v1, v2);
         float Dx = v2.x - v1.x;
         float Dy = v2.y - v1.y;
         float radian = Mathf.Atan2(Dy, Dx);

@@ -353,7 +353,7 @@ public class Brick : MonoBehaviour {
     /// checked.
     /// </summary>
     internal bool ChechkOverLap(Vector2 v2) {
-        Collider2D col = GetComponent<Collider2D>(); ;
+        Collider2D col = GetComponent<Collider2D>();
         if (col.enabled) {
             return col.OverlapPoint(v2);
         } else {

@@ -123,8 +123,7 @@ public class BrokenBlock : MonoBehaviour
     private void FixedUpdate() {
         if (enable) {
             float a = Time.time - startTime;
-            float c = 0;
-            c = 1 - (a / destroyTime);
+            float c = 1 - (a / destroyTime);
 
 
             if (c <= 0f) {

@@ -67,8 +67,7 @@ public static class GD
 
     internal static string GetSecureKey()
     {
-        string key = MD5HashFunc(GetAndroidID() + md5key);
-        return key;
+        return MD5HashFunc(GetAndroidID() + md5key);
 
     }
     internal static string GetAndroidID()

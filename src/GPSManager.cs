@@ -4,9 +4,6 @@ using System.Collections;
 using GooglePlayGames;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-
-using System.Collections.Generic;
 
 public class GPSManager : SingleTon<GPSManager>
 {

@@ -21,7 +21,7 @@ public class MainUIManager : SingleTon<MainUIManager>
     {
         int level;
         int.TryParse(input.text, out level);
-        SingleTon<GameStateManager>.instance.GameLevel = Mathf.Clamp(level, 1, 999);;
+        SingleTon<GameStateManager>.instance.GameLevel = Mathf.Clamp(level, 1, 999);
         canvas.enabled = false;
         BGMManager.instance.StopBGM();
         SingleTon<GameStateManager>.instance.SetState(GameStateManager.G_State.GameStart);
