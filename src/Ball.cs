@@ -53,12 +53,12 @@ public class Ball : MonoBehaviour
 
         // These are unit vectors 15° above and below horizontal on each side. For example, 15°
         // gives (0.966, 0.259).
-        float sinTheta = Mathf.Sin(BallManager.DegreeToRadian(15));
-        float cosTheta = Mathf.Cos(BallManager.DegreeToRadian(15));
+        float sinTheta = Mathf.Sin(BallManager.DegreeToRadian(GD.MinWallAngle));
+        float cosTheta = Mathf.Cos(BallManager.DegreeToRadian(GD.MinWallAngle));
         VectorTempletRightT = new Vector2(cosTheta, sinTheta);
 
-        sinTheta = Mathf.Sin(BallManager.DegreeToRadian(-15));
-        cosTheta = Mathf.Cos(BallManager.DegreeToRadian(-15));
+        sinTheta = Mathf.Sin(BallManager.DegreeToRadian(-GD.MinWallAngle));
+        cosTheta = Mathf.Cos(BallManager.DegreeToRadian(-GD.MinWallAngle));
         VectorTempletRightB = new Vector2(cosTheta, sinTheta);
 
         sinTheta = Mathf.Sin(BallManager.DegreeToRadian(165));
@@ -131,9 +131,9 @@ public class Ball : MonoBehaviour
             SetState(BallState.MovedBall);
             if (firstDrop)
             {
-                // Only the first ball snaps to the y from GD.CoordinateToPositionY(14). Its x is
-                // kept, and the resulting position becomes the gathering point.
-                this.gameObject.transform.localPosition = new Vector2(this.gameObject.transform.localPosition.x, GD.CoordinateToPositionY(14));
+                // Only the first ball snaps to the y of the start row (14). Its x is kept, and the
+                // resulting position becomes the gathering point.
+                this.gameObject.transform.localPosition = new Vector2(this.gameObject.transform.localPosition.x, GD.CoordinateToPositionY(GD.StartPositionY));
                 firstDrop = false;
                 firstDropPosition = this.gameObject.transform.localPosition;
             }
@@ -176,7 +176,7 @@ public class Ball : MonoBehaviour
         // HitCount.
         this.transform.Translate(0, -10, 0);
         rigdbody.velocity = Vector2.zero;
-        Shot(Vector2.down * 7);
+        Shot(Vector2.down * GD.ShotFoccePower);
     }
 
     public void OnCollisionExit2D(Collision2D collision)
@@ -188,27 +188,27 @@ public class Ball : MonoBehaviour
             // A ball leaving a side wall within 15° of horizontal is snapped to exactly 15°.
             // Otherwise it could cross the field almost flat for a long time. An angle of 0 takes
             // the first branch.
-            if (angle < 15 && angle >= 0)
+            if (angle < GD.MinWallAngle && angle >= 0)
             {
                 // Zeroing first makes the new velocity come only from the template force,
                 // regardless of the old speed.
                 GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-                rigdbody.AddForce(VectorTempletRightT * 7);
+                rigdbody.AddForce(VectorTempletRightT * GD.ShotFoccePower);
             }
-            else if (angle > -15 && angle <= 0)
+            else if (angle > -GD.MinWallAngle && angle <= 0)
             {
                 GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-                rigdbody.AddForce(VectorTempletRightB * 7);
+                rigdbody.AddForce(VectorTempletRightB * GD.ShotFoccePower);
             }
             else if (angle > 165)
             {
                 GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-                rigdbody.AddForce(VectorTempletLetfT * 7);
+                rigdbody.AddForce(VectorTempletLetfT * GD.ShotFoccePower);
             }
             else if (angle < -165)
             {
                 GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-                rigdbody.AddForce(VectorTempletLetfB * 7);
+                rigdbody.AddForce(VectorTempletLetfB * GD.ShotFoccePower);
             }
         }
         else if (collision.gameObject.tag.Equals("WallTop"))
@@ -228,7 +228,7 @@ public class Ball : MonoBehaviour
                     float cosTheta = Mathf.Cos(BallManager.DegreeToRadian(angle));
                     Vector2 addV = new Vector2(cosTheta, sinTheta);
                     GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-                    rigdbody.AddForce(addV * 7);
+                    rigdbody.AddForce(addV * GD.ShotFoccePower);
                 }
                 else
                 {
@@ -237,7 +237,7 @@ public class Ball : MonoBehaviour
                     float cosTheta = Mathf.Cos(BallManager.DegreeToRadian(angle));
                     Vector2 addV = new Vector2(cosTheta, sinTheta);
                     GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-                    rigdbody.AddForce(addV * 7);
+                    rigdbody.AddForce(addV * GD.ShotFoccePower);
                 }
             }
 
@@ -258,7 +258,7 @@ public class Ball : MonoBehaviour
             case BallState.BonusBall:
                 if (collision.tag.Equals("Ball"))
                 {
-                    DropBall(Vector2.down * 7 * 1.5f);
+                    DropBall(Vector2.down * GD.ShotFoccePower * 1.5f);
                     SetState(BallState.DropingBall);
                     this.gameObject.layer = 8;
                 }
@@ -271,7 +271,7 @@ public class Ball : MonoBehaviour
                     this.name = "Ball";
                     this.gameObject.tag = "Ball";
                     rigdbody.velocity = new Vector2(0, 0);
-                    this.gameObject.transform.localPosition = new Vector2(this.gameObject.transform.localPosition.x, GD.CoordinateToPositionY(14));
+                    this.gameObject.transform.localPosition = new Vector2(this.gameObject.transform.localPosition.x, GD.CoordinateToPositionY(GD.StartPositionY));
                     SetState(BallState.DropedBall);
                 }
                 break;
@@ -325,7 +325,7 @@ public class Ball : MonoBehaviour
         // A ball beyond ±750 in x or ±900 in y is passed to GD.SetLocation with 5, 14.
         if (this.transform.position.x > 750 || this.transform.position.y > 900 || this.transform.position.x < -750 || this.transform.position.y < -900)
         {
-            GD.SetLocation(this.gameObject, 5, 14);
+            GD.SetLocation(this.gameObject, GD.StartPositionX, GD.StartPositionY);
             GD.E_Log("볼이 영역밖으로 나감");
         }
     }

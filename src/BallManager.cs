@@ -14,7 +14,7 @@ public class BallManager : SingleTon<BallManager>
     public Transform BounsBalls;
 
     private int ballCount = 0;
-    private const float minAngle = 20;
+    private const float minAngle = GD.MinStartAngle;
     Vector2 addForceVector;
     bool shoting = false;
     float time = 0;
@@ -95,7 +95,7 @@ public class BallManager : SingleTon<BallManager>
         }
         // Every volley uses force magnitude 7, whatever the drag length.
         addForceVector.Normalize();
-        addForceVector = addForceVector * 7;
+        addForceVector = addForceVector * GD.ShotFoccePower;
         // Offsets by 90 so that aiming straight up (90°) gives rotation 0.
         _targetRot.z = angle - 90;
         SingleTon<GameStateManager>.instance.follow.transform.eulerAngles = _targetRot;
@@ -151,7 +151,7 @@ public class BallManager : SingleTon<BallManager>
     internal void CreateBall()
     {
         GameObject _newBall = Instantiate(Resources.Load<GameObject>("Prefabs/Ball"));
-        GD.SetLocation(_newBall, 5, 14);
+        GD.SetLocation(_newBall, GD.StartPositionX, GD.StartPositionY);
         _newBall.SetActive(true);
         _newBall.transform.SetParent(ReadyBalls);
     }
@@ -185,9 +185,9 @@ public class BallManager : SingleTon<BallManager>
             // One ball leaves every 0.06 s of physics time. Subtracting rather than zeroing keeps
             // the leftover time.
             time += Time.fixedDeltaTime;
-            if (time >= 0.06f)
+            if (time >= GD.ShotTime)
             {
-                time -= 0.06f;
+                time -= GD.ShotTime;
                 // index stays 0. Each fired ball is moved to MovingBalls, so child 0 is always the
                 // next ball.
                 Ball _childBall = ReadyBalls.GetChild(index).GetComponent<Ball>();

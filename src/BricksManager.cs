@@ -61,8 +61,8 @@ public class BricksManager : SingleTon<BricksManager>
     /// Tests row 14 across columns 0 to 10. Only the first ball found is turned into a game ball.
     /// </summary>
     private bool CheckBonusBall() {
-        for (int i = 0; i < 11; i++) {
-            Vector2 vec = new Vector2(GD.CoordinateToPositionX(i), GD.CoordinateToPositionY(14));
+        for (int i = 0; i < GD.MapWidth; i++) {
+            Vector2 vec = new Vector2(GD.CoordinateToPositionX(i), GD.CoordinateToPositionY(GD.StartPositionY));
 
             foreach (Transform obj in transform) {
                 Ball ball = obj.GetComponent<Ball>();
@@ -81,8 +81,8 @@ public class BricksManager : SingleTon<BricksManager>
 
     private bool CheckGameOver() {
 
-        for (int i = 0; i < 11; i++) {
-            Vector2 vec = new Vector2(GD.CoordinateToPositionX(i), GD.CoordinateToPositionY(14));
+        for (int i = 0; i < GD.MapWidth; i++) {
+            Vector2 vec = new Vector2(GD.CoordinateToPositionX(i), GD.CoordinateToPositionY(GD.StartPositionY));
 
             foreach (Transform obj in transform) {
                 Brick brick = obj.GetComponent<Brick>();
@@ -110,7 +110,7 @@ public class BricksManager : SingleTon<BricksManager>
     private void MoveDown() {
         foreach (Transform obj in transform) {
             // Moves everything down one row of 96 world units over 0.7 s.
-            obj.DOMoveY(obj.transform.position.y - 96, 0.7f).SetEase(Ease.InOutCirc);
+            obj.DOMoveY(obj.transform.position.y - GD.BlockSize, 0.7f).SetEase(Ease.InOutCirc);
         }
     }
 
@@ -183,8 +183,8 @@ public class BricksManager : SingleTon<BricksManager>
 
     private void CreateBrick2(int x, int y, int level = 0) {
 
-        // 17 is Type18, the single-cell shape.
-        int j = 17;
+        // Type18 is the single-cell shape.
+        int j = (int)Brick.Type.Type18;
 
         int[,] map = Brick.GetMap((Brick.Type)j);
         if (!CheckOverLap(map, x, y)) {
@@ -211,7 +211,7 @@ public class BricksManager : SingleTon<BricksManager>
                 if (map[i, k] == 1) {
                     // A filled cell at column 11 or beyond is out of the 11-column grid and counts
                     // as a collision.
-                    if (x + k + 1 > 11) {
+                    if (x + k + 1 > GD.MapWidth) {
                         return true;
                     }
                     Vector2 v2 = new Vector2(GD.CoordinateToPositionX(x + k), GD.CoordinateToPositionY(y + i));
