@@ -101,12 +101,10 @@ public class MessageBox : SingleTon < MessageBox >
         WWW wwwimg = new WWW(adImg);
         yield return wwwimg;
 
-        Image imgADBanner = adImage2;
-
         // Pivot (0,0) is the bottom-left corner. One sprite is shared by both banners.
         Sprite spr = Sprite.Create(wwwimg.texture, new Rect(0, 0, wwwimg.texture.width, wwwimg.texture.height), new Vector2());
         adImage1.sprite = spr;
-        imgADBanner.sprite = spr;
+        adImage2.sprite = spr;
     }
 
     public void OnClickAD()
