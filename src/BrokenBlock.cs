@@ -122,11 +122,11 @@ public class BrokenBlock : MonoBehaviour
     /// </summary>
     private void FixedUpdate() {
         if (enable) {
-            float a = Time.time - startTime;
-            float c = 1 - (a / destroyTime);
+            float elapsed = Time.time - startTime;
+            float alpha = 1 - (elapsed / destroyTime);
 
 
-            if (c <= 0f) {
+            if (alpha <= 0f) {
                 // Being reparented under the pool makes it the last child, which GetBrokenBlock
                 // hands out first.
                 transform.SetParent(SingleTon<BrokenBlockPool>.instance.transform);
@@ -135,10 +135,10 @@ public class BrokenBlock : MonoBehaviour
                 enable = false;
             } else {
                 foreach (Transform obj in transform) {
-                    SpriteRenderer color = obj.GetComponent<SpriteRenderer>();
-                    Color col = color.color;
-                    col.a = c;
-                    color.color = col;
+                    SpriteRenderer sprite = obj.GetComponent<SpriteRenderer>();
+                    Color col = sprite.color;
+                    col.a = alpha;
+                    sprite.color = col;
                 }
             }
         }
@@ -151,10 +151,10 @@ public class BrokenBlock : MonoBehaviour
     private void Reset() {
         for (int i = 0; i < transform.childCount; i++) {
             Transform trans = transform.GetChild(i);
-            SpriteRenderer color = trans.GetComponent<SpriteRenderer>();
-            Color col = color.color;
+            SpriteRenderer sprite = trans.GetComponent<SpriteRenderer>();
+            Color col = sprite.color;
             col.a = 1;
-            color.color = col;
+            sprite.color = col;
             Rigidbody2D rigid = trans.GetComponent<Rigidbody2D>();
             rigid.isKinematic = true;
             rigid.velocity = Vector2.zero;
