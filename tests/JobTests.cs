@@ -1,4 +1,4 @@
-// One short test a job of the design's table (J1..J13), through example's scene.
+// One short test a job (J1..J13), through example's scene.
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
