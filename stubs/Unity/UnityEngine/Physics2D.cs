@@ -156,13 +156,11 @@ namespace UnityEngine
             List<CircleCollider2D> circles = all.OfType<CircleCollider2D>().Where(c => Dynamic(c) != null).ToList();
             HashSet<(Collider2D, Collider2D)> touched = new HashSet<(Collider2D, Collider2D)>();
 
-            foreach (GameObject go in Player.objects.ToArray())
+            foreach (Rigidbody2D body in Player.Active<Rigidbody2D>().Where(b => !b.isKinematic).ToList())
             {
-                Rigidbody2D body = go.destroyed || !go.activeInHierarchy ? null : Dynamic(go.transform);
-                if (body == null) continue;
                 body.ApplyForces(dt);
-                CircleCollider2D circle = go.GetComponent<CircleCollider2D>();
-                if (circle == null || !circle.enabled || circle.isTrigger) go.transform.position += (Vector3)(body.velocity * dt);
+                CircleCollider2D circle = body.GetComponent<CircleCollider2D>();
+                if (circle == null || !circle.enabled || circle.isTrigger) body.transform.position += (Vector3)(body.velocity * dt);
                 else Move(body, circle, solid, touched);
             }
 
