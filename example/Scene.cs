@@ -51,7 +51,7 @@ public static class Scene
 
     static GameObject BallPrefab(string name, string tag, Ball.BallState state, bool trigger)
     {
-        GameObject go = Make(name, null, GD.CoordinateToPositionX(5), GD.CoordinateToPositionY(14));
+        GameObject go = Make(name, null, GD.CoordinateToPositionX(GD.StartPositionX), GD.CoordinateToPositionY(GD.StartPositionY));
         go.tag = tag;
         go.layer = 8;
         CircleCollider2D circle = go.AddComponent<CircleCollider2D>();
@@ -77,7 +77,7 @@ public static class Scene
             for (int column = 0; column < map.GetLength(1); column++)
                 if (map[row, column] == 1)
                 {
-                    GameObject cell = Make(cells == 0 ? "Blcok0" : "Block" + cells, go.transform, 96 * column, -96 * row);
+                    GameObject cell = Make(cells == 0 ? "Blcok0" : "Block" + cells, go.transform, GD.BlockSize * column, -GD.BlockSize * row);
                     cell.AddComponent<SpriteRenderer>();
                     Make("Glow", cell.transform).AddComponent<SpriteRenderer>();
                     cell.AddComponent<Block>();
